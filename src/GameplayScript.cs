@@ -158,6 +158,15 @@ public class GameplayScript : MonoBehaviour {
 		}
 	}
 
+    public void PlayButtonClicked()
+    {
+        GameObject.Find("buttonclick").GetComponent<AudioSource>().Play();
+        GameObject.Find("ObjectiveDialogue").SetActive(false);
+        isGameStarted = true;
+        Time.timeScale = 1;
+        ShowGameButtons();
+    }
+
     public void ShowGameOver()
     {
         isGameComplete = true;
