@@ -3,8 +3,8 @@ using UnityEngine;
 public class CheckPointScript : MonoBehaviour {
 
 	/// <summary>
-	/// These are static, so the checkpoint entered most recently, from any instance, wins. The
-	/// value survives scene reloads until another checkpoint is entered.
+	/// These are static, so the checkpoint entered most recently, from any instance, wins.
+	/// GameplayScript.Start sets them to the bus's start point on each scene load.
 	/// </summary>
 	public static Vector3 positionCheckPoint;
 	public static Quaternion rotationCheckPoint;

@@ -13,8 +13,9 @@ public class FinalPositionScript : MonoBehaviour {
 
 	void OnTriggerEnter(Collider col)
 	{
-		if (col.gameObject.tag == "Player")
+		if (col.gameObject.tag == "Player" && !GameplayScript.isGameComplete)
 		{		
+			GameplayScript.isGameComplete = true;
 			GameObject.FindObjectOfType<VehicleCameraController>().enabled=false;
 			finishParticles.SetActive (true);
 

@@ -125,6 +125,9 @@ public class GameplayScript : MonoBehaviour {
 		// Static flags persist across scene loads, so each new run must reset them.
 		isGameStarted = false;
 		isGameComplete = false;
+		// Until a checkpoint of this run is entered, a respawn returns the bus to its start.
+		CheckPointScript.positionCheckPoint = MyVehicleManager.SelectedVehicle.transform.position;
+		CheckPointScript.rotationCheckPoint = MyVehicleManager.SelectedVehicle.transform.rotation;
 		HideGameButtons ();
 		currentTime = LevelTime;
 		print (selectedCarr);
@@ -342,7 +345,9 @@ public class GameplayScript : MonoBehaviour {
 
 	public void RespawnVideo()
 	{
-		// Reverses the fail state. RespawningCarScript performs the respawn itself.
+		// Reverses the fail state, with the level time again where it ran out. RespawningCarScript
+		// performs the respawn itself.
+		if (currentTime <= 0) currentTime = LevelTime;
 		GameFailDialog.SetActive (false);
 		ShowGameButtons();
 		FindObjectOfType<RespawningCarScript> ().VideoButtonClicked ();

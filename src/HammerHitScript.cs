@@ -13,8 +13,9 @@ public class HammerHitScript : MonoBehaviour {
 	/// </summary>
 	void OnCollisionEnter(Collision   col)
 	{
-		if(col.gameObject.CompareTag("hittt"))
+		if(col.gameObject.CompareTag("hittt") && !GameplayScript.isGameComplete)
 		{
+			GameplayScript.isGameComplete = true;
 			GameObject.Find("GPSound").GetComponent<AudioSource>().Stop();
 			GameObject.Find("HitSound").GetComponent<AudioSource>().Play();
 			failedCamera.GetComponent<Camera>().enabled=true;

@@ -28,8 +28,8 @@ public class LevelSelectionScript : MonoBehaviour {
 		currentLevel = level + 1;
 		Invoke ("LoadAd",0.1f);
 		Pleasewait.SetActive (true);
-		// LoadAd is scheduled twice. Each call shows an interstitial and starts its own loading
-		// chain, so LoadLevel runs twice.
+		// LoadAd is scheduled twice; the first call cancels the other, so one interstitial shows
+		// and LoadLevel runs once.
 		Invoke ("LoadAd", 0.7f);
 
 	}
@@ -40,6 +40,7 @@ public class LevelSelectionScript : MonoBehaviour {
 		Application.LoadLevel("MainMenu");
 	}
 	void LoadAd(){
+		CancelInvoke ("LoadAd");
 		GameObject.FindObjectOfType<GoogleMobileAdsDemoScript> ().ShowInterstitial ();
 		Invoke ("showLoading", 0.3f);
 

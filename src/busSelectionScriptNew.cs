@@ -60,13 +60,13 @@ public class BusSelectionScriptNew : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
-		if (currentBus == 1) {
+		if (currentBus == 1 || BuyDialog.activeSelf || NotEnoughCashDialog.activeSelf) {
 			leftButton.SetActive (false);
 		} else {
 			leftButton.SetActive (true);	
 		}
 
-		if (currentBus == 5) {
+		if (currentBus == 5 || BuyDialog.activeSelf || NotEnoughCashDialog.activeSelf) {
 			rightButton.SetActive (false);
 		} else {
 			rightButton.SetActive (true);	

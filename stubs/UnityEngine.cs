@@ -95,6 +95,7 @@ namespace UnityEngine
     {
         internal bool awoken, started;
         public void Invoke(string methodName, float time) => Engine.Schedule(this, methodName, time);
+        public void CancelInvoke(string methodName) => Engine.Unschedule(this, methodName);
         public static void print(object message) => Debug.Log(message);
     }
 
@@ -275,6 +276,7 @@ namespace UnityEngine
         }
 
         internal static void Schedule(MonoBehaviour target, string method, float delay) => invokes.Add((target, method, clock + delay));
+        internal static void Unschedule(MonoBehaviour target, string method) => invokes.RemoveAll(i => i.target == target && i.method == method);
 
         internal static void Call(MonoBehaviour target, string method, object value)
         {

@@ -91,6 +91,8 @@ public class JobTests
         bus.RightButtonClicked();
         bus.BuyButtonClicked();
         Assert.True(bus.BuyDialog.activeSelf);
+        Engine.Frame();
+        Assert.False(bus.leftButton.activeSelf || bus.rightButton.activeSelf);
         bus.YesButtonClickedBuyDialog();
         Assert.Equal(1, PlayerPrefs.GetInt("Bus2Status"));
         Assert.Equal(100, PlayerPrefs.GetInt("UserCash"));
@@ -186,6 +188,12 @@ public class JobTests
         Assert.True(gameplay.GameFailDialog.activeSelf);
         Assert.Equal(0, Time.timeScale);
         Assert.False(UnityEngine.Object.FindObjectOfType<VehicleCameraController>().enabled);
+
+        Advertisement.Ready = true;
+        gameplay.RespawnVideo();
+        Engine.Frame();
+        Assert.False(gameplay.failimg.activeSelf);
+        Assert.Equal("4 : 59", gameplay.TimeText.text);
     }
 
     [Fact]
@@ -196,12 +204,15 @@ public class JobTests
         var gameplay = Play(3);
         Scenes.Enter("Finish");
         Assert.True(GameObject.Find("FinishParticles").activeSelf);
+        Scenes.Enter("Finish");
+        Scenes.HitHammer();
         Engine.Run(2.1f);
         Assert.Equal("1500", gameplay.RewardText.text);
         Assert.Equal(1600, PlayerPrefs.GetInt("UserCash"));
         Assert.Equal(4, PlayerPrefs.GetInt("totalLevels"));
         Engine.Run(4);
         Assert.True(gameplay.GameCompleteDialog.activeSelf);
+        Assert.False(gameplay.GameFailDialog.activeSelf);
 
         Play(2);
         Scenes.Enter("Finish");
@@ -272,6 +283,12 @@ public class JobTests
         Engine.Frame(300);
         Engine.Frame();
         Assert.True(gameplay.failimg.activeSelf);
+
+        var next = Play(2);
+        Scenes.HitHammer();
+        Engine.Run(6.1f);
+        next.RespawnVideo();
+        Assert.Equal(next.LevelPos[1].transform.position, MyVehicleManager.SelectedVehicle.transform.position);
     }
 
     [Fact]
