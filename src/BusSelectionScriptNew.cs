@@ -10,10 +10,10 @@ using ChartboostSDK;
 public class BusSelectionScriptNew : MonoBehaviour {
 
 	/// <summary>
-	/// Camera target for each slot, indexed by currentBus - 1. myval holds z and myxval holds x.
+	/// Camera target for each slot, indexed by currentBus - 1.
 	/// </summary>
-	float[] myval = new float[]{428.677f, 435.61f, 442.7f, 449.24f, 456.31f};
-	float[] myxval = new float[]{-1301.04f, -1301.04f, -1301.04f, -1301.04f, -1301.04f, -1301.04f};
+	float[] camTargetZ = new float[]{428.677f, 435.61f, 442.7f, 449.24f, 456.31f};
+	float[] camTargetX = new float[]{-1301.04f, -1301.04f, -1301.04f, -1301.04f, -1301.04f, -1301.04f};
 
 	public Text cashText;
 	public GameObject BuyButton;
@@ -80,7 +80,7 @@ public class BusSelectionScriptNew : MonoBehaviour {
 
 		// SmoothStep with t = deltaTime * 10 eases toward the slot target. At 60 fps t is about
 		// 0.17, which covers roughly 7% of the remaining gap per frame.
-		Cam.transform.localPosition = new Vector3 (Mathf.SmoothStep (Cam.transform.localPosition.x, myxval [currentBus - 1], Time.deltaTime * 10), Cam.transform.localPosition.y, Mathf.SmoothStep (Cam.transform.localPosition.z, myval [currentBus - 1], Time.deltaTime * 10));
+		Cam.transform.localPosition = new Vector3 (Mathf.SmoothStep (Cam.transform.localPosition.x, camTargetX [currentBus - 1], Time.deltaTime * 10), Cam.transform.localPosition.y, Mathf.SmoothStep (Cam.transform.localPosition.z, camTargetZ [currentBus - 1], Time.deltaTime * 10));
 	}
 
 	public void BackButtonClicked()
