@@ -80,7 +80,7 @@ public class BusSelectionScriptNew : MonoBehaviour {
 
 		// SmoothStep with t = deltaTime * 10 eases toward the slot target. At 60 fps t is about
 		// 0.17, which covers roughly 7% of the remaining gap per frame.
-		Cam.transform.localPosition = new Vector3 (Mathf.SmoothStep (Cam.transform.localPosition.x, camTargetX [currentBus - 1], Time.deltaTime * 10), Cam.transform.localPosition.y, Mathf.SmoothStep (Cam.transform.localPosition.z, camTargetZ [currentBus - 1], Time.deltaTime * 10));
+		Cam.localPosition = new Vector3 (Mathf.SmoothStep (Cam.localPosition.x, camTargetX [currentBus - 1], Time.deltaTime * 10), Cam.localPosition.y, Mathf.SmoothStep (Cam.localPosition.z, camTargetZ [currentBus - 1], Time.deltaTime * 10));
 	}
 
 	public void BackButtonClicked()

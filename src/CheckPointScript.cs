@@ -25,7 +25,7 @@ public class CheckPointScript : MonoBehaviour {
 	public void VideoClicked()
 	{
 		Time.timeScale = 1;
-		MyVehicleManager.SelectedVehicle.gameObject.transform.position = positionCheckPoint;
-		MyVehicleManager.SelectedVehicle.gameObject.transform.rotation = rotationCheckPoint;
+		MyVehicleManager.SelectedVehicle.transform.position = positionCheckPoint;
+		MyVehicleManager.SelectedVehicle.transform.rotation = rotationCheckPoint;
 	}
 }

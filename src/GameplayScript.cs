@@ -38,79 +38,79 @@ public class GameplayScript : MonoBehaviour {
         //display current level number
         if (CurrentLvl == 1)
         {
-            Cars.gameObject.transform.localPosition = LevelPos[0].gameObject.transform.localPosition;
-            Cars.gameObject.transform.rotation = LevelPos[0].gameObject.transform.rotation;
+            Cars.transform.localPosition = LevelPos[0].transform.localPosition;
+            Cars.transform.rotation = LevelPos[0].transform.rotation;
             GameObject.Find("ObjectiveDialogue").transform.Find("LevelText").GetComponent<Text>().text = "Level 1";
 			LevelTime = 300.0f;
             print("Level1 Instatiate");
         }
         else if (CurrentLvl == 2)
         {
-            Cars.gameObject.transform.localPosition = LevelPos[1].gameObject.transform.localPosition;
-            Cars.gameObject.transform.rotation = LevelPos[1].gameObject.transform.rotation;
+            Cars.transform.localPosition = LevelPos[1].transform.localPosition;
+            Cars.transform.rotation = LevelPos[1].transform.rotation;
             GameObject.Find("ObjectiveDialogue").transform.Find("LevelText").GetComponent<Text>().text = "Level 2";
 			LevelTime = 300.0f;
             print("Level2 Instatiate");
         }
         else if (CurrentLvl == 3)
         {
-            Cars.gameObject.transform.localPosition = LevelPos[2].gameObject.transform.localPosition;
-            Cars.gameObject.transform.rotation = LevelPos[2].gameObject.transform.rotation;
+            Cars.transform.localPosition = LevelPos[2].transform.localPosition;
+            Cars.transform.rotation = LevelPos[2].transform.rotation;
             GameObject.Find("ObjectiveDialogue").transform.Find("LevelText").GetComponent<Text>().text = "Level 3";
 			LevelTime = 300.0f;
             print("Level3 Instatiate");
         }
         else if (CurrentLvl == 4)
         {
-            Cars.gameObject.transform.localPosition = LevelPos[3].gameObject.transform.localPosition;
-            Cars.gameObject.transform.rotation = LevelPos[3].gameObject.transform.rotation;
+            Cars.transform.localPosition = LevelPos[3].transform.localPosition;
+            Cars.transform.rotation = LevelPos[3].transform.rotation;
             GameObject.Find("ObjectiveDialogue").transform.Find("LevelText").GetComponent<Text>().text = "Level 4";
 			LevelTime = 300.0f;
             print("Level4 Instatiate");
         }
         else if (CurrentLvl == 5)
         {
-            Cars.gameObject.transform.localPosition = LevelPos[4].gameObject.transform.localPosition;
-            Cars.gameObject.transform.rotation = LevelPos[4].gameObject.transform.rotation;
+            Cars.transform.localPosition = LevelPos[4].transform.localPosition;
+            Cars.transform.rotation = LevelPos[4].transform.rotation;
             GameObject.Find("ObjectiveDialogue").transform.Find("LevelText").GetComponent<Text>().text = "Level 5";
 			LevelTime = 300.0f;
             print("Level5 Instatiate");
         }
 		else if (CurrentLvl == 6)
 		{
-			Cars.gameObject.transform.localPosition = LevelPos[5].gameObject.transform.localPosition;
-			Cars.gameObject.transform.rotation = LevelPos[5].gameObject.transform.rotation;
+			Cars.transform.localPosition = LevelPos[5].transform.localPosition;
+			Cars.transform.rotation = LevelPos[5].transform.rotation;
 			GameObject.Find("ObjectiveDialogue").transform.Find("LevelText").GetComponent<Text>().text = "Level 6";
 			LevelTime = 360.0f;
 			print("Level6 Instatiate");
 		}
 		else if (CurrentLvl == 7)
 		{
-			Cars.gameObject.transform.localPosition = LevelPos[6].gameObject.transform.localPosition;
-			Cars.gameObject.transform.rotation = LevelPos[6].gameObject.transform.rotation;
+			Cars.transform.localPosition = LevelPos[6].transform.localPosition;
+			Cars.transform.rotation = LevelPos[6].transform.rotation;
 			GameObject.Find("ObjectiveDialogue").transform.Find("LevelText").GetComponent<Text>().text = "Level 7";
 			LevelTime = 360.0f;
 			print("Level7 Instatiate");
 		}
 		else if (CurrentLvl == 8)
 		{
-			Cars.gameObject.transform.localPosition = LevelPos[7].gameObject.transform.localPosition;
-			Cars.gameObject.transform.rotation = LevelPos[7].gameObject.transform.rotation;
+			Cars.transform.localPosition = LevelPos[7].transform.localPosition;
+			Cars.transform.rotation = LevelPos[7].transform.rotation;
 			GameObject.Find("ObjectiveDialogue").transform.Find("LevelText").GetComponent<Text>().text = "Level 8";
 			LevelTime = 360.0f;
 			print("Level8 Instatiate");
 		}
 		else if (CurrentLvl == 9)
 		{
-			Cars.gameObject.transform.localPosition = LevelPos[8].gameObject.transform.localPosition;
-			Cars.gameObject.transform.rotation = LevelPos[8].gameObject.transform.rotation;
+			Cars.transform.localPosition = LevelPos[8].transform.localPosition;
+			Cars.transform.rotation = LevelPos[8].transform.rotation;
 			GameObject.Find("ObjectiveDialogue").transform.Find("LevelText").GetComponent<Text>().text = "Level 9";
 			LevelTime = 300.0f;
 			print("Level9 Instatiate");
 		}else if (CurrentLvl == 10)
 		{
-			Cars.gameObject.transform.localPosition = LevelPos[9].gameObject.transform.localPosition;
-			Cars.gameObject.transform.rotation = LevelPos[9].gameObject.transform.rotation;
+			Cars.transform.localPosition = LevelPos[9].transform.localPosition;
+			Cars.transform.rotation = LevelPos[9].transform.rotation;
 			GameObject.Find("ObjectiveDialogue").transform.Find("LevelText").GetComponent<Text>().text = "Level 10";
 			LevelTime = 300.0f;
 			print("Level10 Instatiate");

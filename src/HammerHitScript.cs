@@ -18,8 +18,8 @@ public class HammerHitScript : MonoBehaviour {
 			GameplayScript.isGameComplete = true;
 			GameObject.Find("GPSound").GetComponent<AudioSource>().Stop();
 			GameObject.Find("HitSound").GetComponent<AudioSource>().Play();
-			failedCamera.GetComponent<Camera>().enabled=true;
-			mainCam.GetComponent<Camera>().enabled=false;
+			failedCamera.enabled=true;
+			mainCam.enabled=false;
 			GameObject.FindObjectOfType<VehicleCameraController>().enabled=false;
 				// Stops the hammer's swing animation by disabling the Animator on the hit object's
 				// parent.
